@@ -7,7 +7,7 @@ internal unsafe partial class Module
 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void delete(
+	unsafe public static partial void delete(
 		void* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -17,54 +17,54 @@ internal unsafe partial class Module
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void* @new(
+	unsafe public static partial void* @new(
 		UInt32 p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
-	unsafe public static extern ts_comp.CNotice* ConstructNotice(
+	unsafe public static partial ts_comp.CNotice* ConstructNotice(
 		ts_comp.CNotice* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void DestroyNotice(
+	unsafe public static partial void DestroyNotice(
 		ts_comp.CNotice* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void DeleteCriticalSection(
+	unsafe public static partial void DeleteCriticalSection(
 		_RTL_CRITICAL_SECTION* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void InitializeCriticalSection(
+	unsafe public static partial void InitializeCriticalSection(
 		_RTL_CRITICAL_SECTION* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void LeaveCriticalSection(
+	unsafe public static partial void LeaveCriticalSection(
 		_RTL_CRITICAL_SECTION* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void EnterCriticalSection(
+	unsafe public static partial void EnterCriticalSection(
 		_RTL_CRITICAL_SECTION* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern void DestroyM2TS(
+	unsafe public static partial void DestroyM2TS(
 		ts_comp.CM2TS* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
-	unsafe public static extern ts_comp.CStcSequence* ConstructStcSequence(
+	unsafe public static partial ts_comp.CStcSequence* ConstructStcSequence(
 		ts_comp.CStcSequence* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern ts_comp.CTsMuxer* InitializeTsMuxer(
+	unsafe public static partial ts_comp.CTsMuxer* InitializeTsMuxer(
 		ts_comp.CTsMuxer* p0,
 		UInt32 p1,
 		Int32 p2);
@@ -83,12 +83,12 @@ internal unsafe partial class Module
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	unsafe public static extern sbyte* GetNativeText();
+	unsafe public static partial sbyte* GetNativeText();
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
-	unsafe public static extern ts_comp.CM2TS* ConstructM2TS(
+	unsafe public static partial ts_comp.CM2TS* ConstructM2TS(
 		ts_comp.CM2TS* p0,
 		sbyte* p1,
 		ts_comp.CNotice* p2,
@@ -143,6 +143,15 @@ internal unsafe partial class Module
 		}
 	}
 
+	[SpecialName]
+	unsafe public static ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* CopyConstructCodingInfo(
+		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
+		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* other)
+	{
+		Buffer.MemoryCopy(other, self, 48, 48);
+		return self;
+	}
+
 	[return: MarshalAs(UnmanagedType.U1)]
 	unsafe public static bool IsPidOutOfRange(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
@@ -195,6 +204,15 @@ internal unsafe partial class Module
 				Module.delete(clone);
 			}
 		}
+	}
+
+	[SpecialName]
+	unsafe public static ts_comp.codinginfo.CAc3AudioStreamCodingInfo* CopyConstructCodingInfo(
+		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
+		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* other)
+	{
+		Buffer.MemoryCopy(other, self, 28, 28);
+		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -713,6 +731,39 @@ internal unsafe partial class Module
 		int mlpSamplingRate)
 	{
 		*(int*)((IntPtr)self + (int)24) = (int)mlpSamplingRate;
+	}
+
+	unsafe public static void SetDtsStreamType(
+		ts_comp.codinginfo.CDtsAudioStreamCodingInfo* self,
+		Int32 dtsStreamType)
+	{
+		// The code at offset 8 is the one IsPidOutOfRange reads; the stream-type byte follows it.
+		*(int*)((IntPtr)self + (int)8) = (int)dtsStreamType;
+		switch (dtsStreamType)
+		{
+			case 0:
+				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-126;
+				return;
+			case 1:
+				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-123;
+				return;
+			case 2:
+				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-122;
+				return;
+			case 4:
+			case 3:
+				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-94;
+				return;
+		}
+
+		return;
+	}
+
+	unsafe public static void SetSamplingFrequency(
+		ts_comp.codinginfo.CDtsAudioStreamCodingInfo* self,
+		byte samplingFrequency)
+	{
+		*(byte*)((IntPtr)self + (int)12) = samplingFrequency;
 	}
 
 	/// <summary>

@@ -713,6 +713,8 @@ namespace TS_Wapper
 				// currentExecIndex is zero-based, so the number of runs is one more. Example: an
 				// index of 2 gives 3 runs.
 				totalCreateCount = currentExecIndex + 1;
+				progress?.Dispose();
+				progress = new CreateProgress();
 				// Progress may be queried from this point on, while the worker thread runs.
 				canGetProgress = true;
 				procThread = new Thread(new ThreadStart(ProcThreadMain));
@@ -756,6 +758,7 @@ namespace TS_Wapper
 				// This gives room for 100 output file names. Each Initialize replaces the array,
 				// so earlier names are discarded.
 				m2tsFileName = new String[100];
+				m2tsLogFlag = new ulong[m2tsFileName.Length];
 				// Initialize then relies on Clean to reset counters and flags and free native
 				// objects. Its result is the result of Clean.
 				return Clean();
@@ -860,6 +863,8 @@ namespace TS_Wapper
 					if (!procThread.Join(millisecondsTimeout))
 					{
 						procThread.Abort();
+						// The native objects are freed below, so the thread must have ended first.
+						procThread.Join();
 					}
 					// The field is cleared so that the next Create sees no live thread and starts
 					// a new one.
