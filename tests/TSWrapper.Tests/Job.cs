@@ -16,6 +16,7 @@ namespace TSWrapper.Tests
 		public readonly string Dir = Path.Combine(Path.GetTempPath(), "tswrapper-" + Guid.NewGuid().ToString("N"));
 		public readonly List<MuxStatusCode> Heard = new List<MuxStatusCode>();
 		public readonly CTSWrapper Wrapper;
+		int files;
 
 		public Job(MuxAppType applicationType = MuxAppType.MUX_APP_TYPE_MOVIE)
 		{
@@ -37,8 +38,8 @@ namespace TSWrapper.Tests
 			byte[] data = new byte[size];
 			new Random((int)pid).NextBytes(data);
 			param.Pid = pid;
-			param.VesFileName = PathOf(pid.ToString("X") + ".ves");
-			param.MuiFileName = PathOf(pid.ToString("X") + ".mui");
+			param.VesFileName = PathOf(++files + ".ves");
+			param.MuiFileName = PathOf(files + ".mui");
 			File.WriteAllBytes(param.VesFileName, data);
 			File.WriteAllBytes(param.MuiFileName, new byte[0]);
 			Wrapper.AddEs(param);
@@ -63,11 +64,19 @@ namespace TSWrapper.Tests
 		}
 
 		/// <summary>
-		/// Create, then polls the progress until the run ends; returns the final status.
+		/// Create, then waits for the run to end.
 		/// </summary>
 		public MuxStatus Run()
 		{
 			Wrapper.Create();
+			return Wait();
+		}
+
+		/// <summary>
+		/// Polls the progress until the run ends; returns the final status.
+		/// </summary>
+		public MuxStatus Wait()
+		{
 			uint dividend = 0, divisor = 0;
 			MuxStatus status = MuxStatus.MUX_STATUS_IDLE;
 			for (int i = 0; i < 3000 && status != MuxStatus.MUX_STATUS_COMPLETE && status != MuxStatus.MUX_STATUS_ERROR; i++)
@@ -139,6 +148,31 @@ namespace TSWrapper.Tests
 				data.AddRange(pes.GetRange(start, offset + 6 + (pes[offset + 4] << 8 | pes[offset + 5]) - start));
 			}
 			return data.ToArray();
+		}
+
+		/// <summary>
+		/// CRC-32/MPEG-2 of a section with its CRC: 0 when the CRC is right.
+		/// </summary>
+		public static uint Crc(List<byte> section)
+		{
+			uint crc = 0xFFFFFFFF;
+			foreach (byte value in section)
+			{
+				crc ^= (uint)value << 24;
+				for (int bit = 0; bit < 8; bit++)
+				{
+					crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
+				}
+			}
+			return crc;
+		}
+
+		/// <summary>
+		/// The arrival time in the header of source packet n.
+		/// </summary>
+		public static uint ArrivalTime(byte[] m2ts, int n)
+		{
+			return (uint)(m2ts[n * 192] << 24 | m2ts[n * 192 + 1] << 16 | m2ts[n * 192 + 2] << 8 | m2ts[n * 192 + 3]) & 0x3FFFFFFF;
 		}
 
 		/// <summary>
