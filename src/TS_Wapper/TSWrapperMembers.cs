@@ -39,6 +39,16 @@ namespace TS_Wapper
 		}
 
 		/// <summary>
+		/// Allocates a zero-filled coding info of type T; codingInfo is the same object.
+		/// </summary>
+		private static unsafe T* NewCodingInfo<T>(out ts_comp.codinginfo.CAbstractStreamCodingInfo* codingInfo) where T : unmanaged
+		{
+			T* info = (T*)Module.@new((uint)sizeof(T));
+			codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+			return info;
+		}
+
+		/// <summary>
 		/// Worker thread of Create: writes every output declared with M2TS, in order.
 		/// </summary>
 		private unsafe void ProcThreadMain()
@@ -137,8 +147,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_MPEG2_VIDEO:
 					{
 						AddEsPramMpeg2Video param = (AddEsPramMpeg2Video)pADDES_STRUCT;
-						ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* info = (ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)param.StreamType);
 						Module.SetVideoFormat(info, param.VideoFormat);
 						Module.SetFrameRate(info, param.FrameRate);
@@ -150,8 +159,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_MPEG4_VIDEO:
 					{
 						AddEsPramMpeg4Video param = (AddEsPramMpeg4Video)pADDES_STRUCT;
-						ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* info = (ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)param.StreamType);
 						Module.SetVideoFormat(info, param.VideoFormat);
 						Module.SetFrameRate(info, param.FrameRate);
@@ -189,8 +197,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_VC1_VIDEO:
 					{
 						AddEsPramVC1Video param = (AddEsPramVC1Video)pADDES_STRUCT;
-						ts_comp.codinginfo.CVc1VideoStreamCodingInfo* info = (ts_comp.codinginfo.CVc1VideoStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CVc1VideoStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CVc1VideoStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CVc1VideoStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)param.StreamType);
 						Module.SetProfile(info, param.Profile);
 						Module.SetLevel(info, param.Level);
@@ -201,8 +208,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_LPCM_AUDIO:
 					{
 						AddEsPramLpcmAudio param = (AddEsPramLpcmAudio)pADDES_STRUCT;
-						ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo* info = (ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)param.StreamType);
 						Module.SetChannelAssignment(info, param.ChannelAssignment);
 						Module.SetSamplingFrequency(info, param.SamplingFrequency);
@@ -213,8 +219,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_AC3_AUDIO:
 					{
 						AddEsPramAC3Audio param = (AddEsPramAC3Audio)pADDES_STRUCT;
-						ts_comp.codinginfo.CAc3AudioStreamCodingInfo* info = (ts_comp.codinginfo.CAc3AudioStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CAc3AudioStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CAc3AudioStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CAc3AudioStreamCodingInfo>(out codingInfo);
 						Module.SetAc3StreamType(info, (int)param.Ac3Type);
 						Module.SetSampleRateCode(info, param.SampleRateCode);
 						Module.SetBsid(info, param.Bsid);
@@ -232,8 +237,7 @@ namespace TS_Wapper
 					case MuxBase.StreamCodingType.AUI_SCT_DTS_AUDIO:
 					{
 						AddEsPramDTSAudio param = (AddEsPramDTSAudio)pADDES_STRUCT;
-						ts_comp.codinginfo.CDtsAudioStreamCodingInfo* info = (ts_comp.codinginfo.CDtsAudioStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CDtsAudioStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CDtsAudioStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CDtsAudioStreamCodingInfo>(out codingInfo);
 						Module.SetDtsStreamType(info, (int)param.DtsType);
 						Module.SetSamplingFrequency(info, param.SamplingFrequency);
 						pidOutOfRange = Module.IsPidOutOfRange(info, pid);
@@ -241,24 +245,21 @@ namespace TS_Wapper
 					}
 					case MuxBase.StreamCodingType.AUI_SCT_PG:
 					{
-						ts_comp.codinginfo.CPresentationGraphicsStreamCodingInfo* info = (ts_comp.codinginfo.CPresentationGraphicsStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CPresentationGraphicsStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CPresentationGraphicsStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CPresentationGraphicsStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)pADDES_STRUCT.StreamType);
 						pidOutOfRange = Module.IsPidOutOfRange(info, pid);
 						break;
 					}
 					case MuxBase.StreamCodingType.AUI_SCT_IG:
 					{
-						ts_comp.codinginfo.CInteractiveGraphicsStreamCodingInfo* info = (ts_comp.codinginfo.CInteractiveGraphicsStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CInteractiveGraphicsStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CInteractiveGraphicsStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CInteractiveGraphicsStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)pADDES_STRUCT.StreamType);
 						pidOutOfRange = Module.IsPidOutOfRange(info, pid);
 						break;
 					}
 					case MuxBase.StreamCodingType.AUI_SCT_TEXT_SUBTITLE:
 					{
-						ts_comp.codinginfo.CTextSubtitleStreamCodingInfo* info = (ts_comp.codinginfo.CTextSubtitleStreamCodingInfo*)Module.@new((uint)sizeof(ts_comp.codinginfo.CTextSubtitleStreamCodingInfo));
-						codingInfo = (ts_comp.codinginfo.CAbstractStreamCodingInfo*)info;
+						ts_comp.codinginfo.CTextSubtitleStreamCodingInfo* info = NewCodingInfo<ts_comp.codinginfo.CTextSubtitleStreamCodingInfo>(out codingInfo);
 						Module.SetStreamType(codingInfo, (byte)pADDES_STRUCT.StreamType);
 						pidOutOfRange = Module.IsPidOutOfRange(info, pid);
 						break;
