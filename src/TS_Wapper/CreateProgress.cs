@@ -15,7 +15,7 @@ namespace TS_Wapper
 			Module.ResetProgressStatus(Progress);
 		}
 
-		public CProgress* Progress { get; private set; }
+		public CProgress* Progress { get; }
 
 		public void Get(ref uint dividend, ref uint divisor, ref MuxBase.MuxStatus status)
 		{
