@@ -892,6 +892,13 @@ namespace TS_Wapper
 		{
 			try
 			{
+				// The worker thread of Create uses the counters and the native objects reset below,
+				// so a run is refused as in Create. Termination stops one.
+				if (procThread != null && procThread.IsAlive)
+				{
+					ThrowMuxErr(MuxCommon.MuxStatusCode.MUX_ERROR_TS_SEQUENCE, "The Mux function under processing is not completed");
+					return false;
+				}
 				completedNoticeCount = 0;
 				// -1 marks that M2TS has not been called yet. Create checks for this value.
 				currentExecIndex = -1;

@@ -98,6 +98,7 @@ namespace TSWrapper.Tests
 			{
 				string output = StartLongRun(job);
 
+				Assert.Equal(MuxStatusCode.MUX_ERROR_TS_SEQUENCE, Assert.Throws<MuxApplicationException>(() => job.Wrapper.Clean()).StatusCode);
 				Assert.True(job.Wrapper.Termination(0));
 				long stopped = new FileInfo(output).Length;
 				Thread.Sleep(300);
