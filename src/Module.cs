@@ -737,7 +737,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CDtsAudioStreamCodingInfo* self,
 		Int32 dtsStreamType)
 	{
-		// The code at offset 8 is the one IsPidOutOfRange reads; the stream-type byte follows it.
+		// The code at offset 8 is the one IsPidOutOfRange reads; the stream-type byte at offset 4 is set from it.
 		*(int*)((IntPtr)self + (int)8) = (int)dtsStreamType;
 		switch (dtsStreamType)
 		{
