@@ -108,7 +108,7 @@ internal unsafe partial class Module
 		// Returns true when the PID is rejected. The only value accepted is 4113 (0x1011) or a
 		// value in 6912..6943 (0x1B00..0x1B1F). For example, 4113 and 6920 pass, while 4112, 4114
 		// and 6944 are rejected.
-		return (bool)((pid < (int)4113 || pid > (int)4113 && (pid < (int)6912 || pid > (int)6943) ? 1 : 0) != 0);
+		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
 	}
 
 	unsafe public static ts_comp.codinginfo.CAbstractStreamCodingInfo* CloneCodingInfo(
@@ -157,7 +157,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		UInt16 pid)
 	{
-		return (bool)((pid < (int)4113 || pid > (int)4113 && (pid < (int)6912 || pid > (int)6943) ? 1 : 0) != 0);
+		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -165,7 +165,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CVc1VideoStreamCodingInfo* self,
 		UInt16 pid)
 	{
-		return (bool)((pid < (int)4113 || pid > (int)4113 && (pid < (int)6912 || pid > (int)6943) ? 1 : 0) != 0);
+		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -175,7 +175,7 @@ internal unsafe partial class Module
 	{
 		// This accepts only 4352..4383 (0x1100..0x111F), the same block that AC-3 and DTS codes
 		// 0..2 use.
-		return (bool)((pid < (int)4352 || pid > (int)4383 ? 1 : 0) != 0);
+		return pid < 4352 || pid > 4383;
 	}
 
 	unsafe public static ts_comp.codinginfo.CAbstractStreamCodingInfo* CloneCodingInfo(
@@ -228,14 +228,14 @@ internal unsafe partial class Module
 			case 0:
 			case 1:
 			case 2:
-				return (bool)((pid < (int)4352 || pid > (int)4383 ? 1 : 0) != 0);
+				return pid < 4352 || pid > 4383;
 			case 3:
 			case 4:
-				return (bool)((pid < (int)6656 || pid > (int)6687 ? 1 : 0) != 0);
+				return pid < 6656 || pid > 6687;
 			// Any other code reports the PID as in range. An unset or unknown stream-type code
 			// therefore never rejects a PID here.
 			default:
-				return (bool)false;
+				return false;
 		}
 	}
 
@@ -251,12 +251,12 @@ internal unsafe partial class Module
 			case 0:
 			case 1:
 			case 2:
-				return (bool)((pid < (int)4352 || pid > (int)4383 ? 1 : 0) != 0);
+				return pid < 4352 || pid > 4383;
 			case 3:
 			case 4:
-				return (bool)((pid < (int)6656 || pid > (int)6687 ? 1 : 0) != 0);
+				return pid < 6656 || pid > 6687;
 			default:
-				return (bool)false;
+				return false;
 		}
 	}
 
@@ -266,7 +266,7 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// This accepts only 4608..4639 (0x1200..0x121F).
-		return (bool)((pid < (int)4608 || pid > (int)4639 ? 1 : 0) != 0);
+		return pid < 4608 || pid > 4639;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -275,7 +275,7 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// This accepts only 5120..5151 (0x1400..0x141F).
-		return (bool)((pid < (int)5120 || pid > (int)5151 ? 1 : 0) != 0);
+		return pid < 5120 || pid > 5151;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -284,7 +284,7 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// Both bounds are 6144 (0x1800), so exactly one PID value is accepted.
-		return (bool)((pid < (int)6144 || pid > (int)6144 ? 1 : 0) != 0);
+		return pid < 6144 || pid > 6144;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -295,7 +295,7 @@ internal unsafe partial class Module
 		// This must run before any Set, Get or Reset call, and it must run only once per object.
 		// The method always returns true.
 		Module.InitializeCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
-		return (bool)true;
+		return true;
 	}
 
 	unsafe public static void SetProgressStatus(
