@@ -97,7 +97,7 @@ internal unsafe partial class Module
 	unsafe public static byte GetStreamType(
 		ts_comp.codinginfo.CAbstractStreamCodingInfo* self)
 	{
-		return *(byte*)((IntPtr)self + (int)4);
+		return *(byte*)((IntPtr)self + 4);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -223,7 +223,7 @@ internal unsafe partial class Module
 		// The accepted PID range depends on the stream-type code held at offset 8, which
 		// SetAc3StreamType writes. Codes 0..2 map to 4352..4383 (0x1100..0x111F) and codes 3..4
 		// map to 6656..6687 (0x1A00..0x1A1F).
-		switch (*(int*)((IntPtr)self + (int)8))
+		switch (*(int*)((IntPtr)self + 8))
 		{
 			case 0:
 			case 1:
@@ -246,7 +246,7 @@ internal unsafe partial class Module
 	{
 		// This uses the same code-to-range mapping as the AC-3 check, read from offset 8 of this
 		// object. Codes 3 and 4 select the 0x1A00 block.
-		switch (*(int*)((IntPtr)self + (int)8))
+		switch (*(int*)((IntPtr)self + 8))
 		{
 			case 0:
 			case 1:
@@ -294,7 +294,7 @@ internal unsafe partial class Module
 		// The lock lives at offset 20, after the three progress fields at offsets 8, 12 and 16.
 		// This must run before any Set, Get or Reset call, and it must run only once per object.
 		// The method always returns true.
-		Module.InitializeCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
+		Module.InitializeCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 		return true;
 	}
 
@@ -306,11 +306,11 @@ internal unsafe partial class Module
 	{
 		// All three fields are written under a single lock, so a reader never sees a dividend from
 		// one update paired with a divisor or status from another.
-		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
-		*(int*)((IntPtr)self + (int)8) = (int)uiDividend;
-		*(int*)((IntPtr)self + (int)12) = (int)uiDivisor;
-		*(int*)((IntPtr)self + (int)16) = eMuxStatus;
-		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
+		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
+		*(int*)((IntPtr)self + 8) = (int)uiDividend;
+		*(int*)((IntPtr)self + 12) = (int)uiDivisor;
+		*(int*)((IntPtr)self + 16) = eMuxStatus;
+		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 	}
 
 	unsafe public static void GetProgressStatus(
@@ -322,11 +322,11 @@ internal unsafe partial class Module
 		// All three values are copied under the same lock as the writer, so the snapshot is
 		// consistent. The output pointers must be non-null because they are dereferenced without
 		// checks.
-		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
-		*(int*)puiDividend = *(int*)((IntPtr)self + (int)8);
-		*(int*)puiDivisor = *(int*)((IntPtr)self + (int)12);
-		*(int*)eMuxStatus = *(int*)((IntPtr)self + (int)16);
-		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + (int)20));
+		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
+		*(int*)puiDividend = *(int*)((IntPtr)self + 8);
+		*(int*)puiDivisor = *(int*)((IntPtr)self + 12);
+		*(int*)eMuxStatus = *(int*)((IntPtr)self + 16);
+		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 	}
 
 	unsafe public static void ResetProgressStatus(
@@ -334,11 +334,11 @@ internal unsafe partial class Module
 	{
 		// This holds the address of the lock at offset 20, not a progress object, despite its
 		// declared type.
-		@TS_Wapper.CProgress* criticalSection = (@TS_Wapper.CProgress*)((IntPtr)self + (int)20);
+		@TS_Wapper.CProgress* criticalSection = (@TS_Wapper.CProgress*)((IntPtr)self + 20);
 		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)criticalSection);
-		*(int*)((IntPtr)self + (int)8) = (int)0;
-		*(int*)((IntPtr)self + (int)12) = (int)1;
-		*(int*)((IntPtr)self + (int)16) = (int)0;
+		*(int*)((IntPtr)self + 8) = 0;
+		*(int*)((IntPtr)self + 12) = 1;
+		*(int*)((IntPtr)self + 16) = 0;
 		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)criticalSection);
 	}
 
@@ -368,84 +368,84 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CAbstractStreamCodingInfo* self,
 		byte streamType)
 	{
-		*(byte*)((IntPtr)self + (int)4) = streamType;
+		*(byte*)((IntPtr)self + 4) = streamType;
 	}
 
 	unsafe public static void SetVideoFormat(
 		ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* self,
 		byte videoFormat)
 	{
-		*(byte*)((IntPtr)self + (int)8) = videoFormat;
+		*(byte*)((IntPtr)self + 8) = videoFormat;
 	}
 
 	unsafe public static void SetFrameRate(
 		ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* self,
 		byte frameRate)
 	{
-		*(byte*)((IntPtr)self + (int)9) = frameRate;
+		*(byte*)((IntPtr)self + 9) = frameRate;
 	}
 
 	unsafe public static void SetAspectRatio(
 		ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* self,
 		byte aspectRatio)
 	{
-		*(byte*)((IntPtr)self + (int)10) = aspectRatio;
+		*(byte*)((IntPtr)self + 10) = aspectRatio;
 	}
 
 	unsafe public static void SetProfileAndLevelIndication(
 		ts_comp.codinginfo.CMpeg2VideoStreamCodingInfo* self,
 		int profileAndLevelIndication)
 	{
-		*(int*)((IntPtr)self + (int)12) = (int)profileAndLevelIndication;
+		*(int*)((IntPtr)self + 12) = profileAndLevelIndication;
 	}
 
 	unsafe public static void SetVideoFormat(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte videoFormat)
 	{
-		*(byte*)((IntPtr)self + (int)8) = videoFormat;
+		*(byte*)((IntPtr)self + 8) = videoFormat;
 	}
 
 	unsafe public static void SetFrameRate(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte frameRate)
 	{
-		*(byte*)((IntPtr)self + (int)9) = frameRate;
+		*(byte*)((IntPtr)self + 9) = frameRate;
 	}
 
 	unsafe public static void SetAspectRatio(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte aspectRatio)
 	{
-		*(byte*)((IntPtr)self + (int)10) = aspectRatio;
+		*(byte*)((IntPtr)self + 10) = aspectRatio;
 	}
 
 	unsafe public static void SetProfileIdc(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte profile_idc)
 	{
-		*(byte*)((IntPtr)self + (int)11) = profile_idc;
+		*(byte*)((IntPtr)self + 11) = profile_idc;
 	}
 
 	unsafe public static void SetLevelIdc(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte level_idc)
 	{
-		*(byte*)((IntPtr)self + (int)12) = level_idc;
+		*(byte*)((IntPtr)self + 12) = level_idc;
 	}
 
 	unsafe public static void SetFrameMbsOnlyFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte frame_mbs_only_flag)
 	{
-		*(byte*)((IntPtr)self + (int)13) = frame_mbs_only_flag;
+		*(byte*)((IntPtr)self + 13) = frame_mbs_only_flag;
 	}
 
 	unsafe public static void SetLongGop(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte long_GOP)
 	{
-		*(byte*)((IntPtr)self + (int)14) = long_GOP;
+		*(byte*)((IntPtr)self + 14) = long_GOP;
 	}
 
 	/// <summary>
@@ -456,63 +456,63 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		[MarshalAs(UnmanagedType.U1)] bool flag)
 	{
-		*(bool*)((IntPtr)self + (int)23) = flag;
+		*(bool*)((IntPtr)self + 23) = flag;
 	}
 
 	unsafe public static void SetDescriptorProfileIdc(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte profile_idc)
 	{
-		*(byte*)((IntPtr)self + (int)15) = profile_idc;
+		*(byte*)((IntPtr)self + 15) = profile_idc;
 	}
 
 	unsafe public static void SetDescriptorLevelIdc(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte level_idc)
 	{
-		*(byte*)((IntPtr)self + (int)16) = level_idc;
+		*(byte*)((IntPtr)self + 16) = level_idc;
 	}
 
 	unsafe public static void SetConstraintSet0Flag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte constraint_set0_flag)
 	{
-		*(byte*)((IntPtr)self + (int)17) = constraint_set0_flag;
+		*(byte*)((IntPtr)self + 17) = constraint_set0_flag;
 	}
 
 	unsafe public static void SetConstraintSet1Flag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte constraint_set1_flag)
 	{
-		*(byte*)((IntPtr)self + (int)18) = constraint_set1_flag;
+		*(byte*)((IntPtr)self + 18) = constraint_set1_flag;
 	}
 
 	unsafe public static void SetConstraintSet2Flag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte constraint_set2_flag)
 	{
-		*(byte*)((IntPtr)self + (int)19) = constraint_set2_flag;
+		*(byte*)((IntPtr)self + 19) = constraint_set2_flag;
 	}
 
 	unsafe public static void SetAvcCompatibleFlags(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte AVC_compatible_flags)
 	{
-		*(byte*)((IntPtr)self + (int)20) = AVC_compatible_flags;
+		*(byte*)((IntPtr)self + 20) = AVC_compatible_flags;
 	}
 
 	unsafe public static void SetAvcStillPresent(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte AVC_still_present)
 	{
-		*(byte*)((IntPtr)self + (int)21) = AVC_still_present;
+		*(byte*)((IntPtr)self + 21) = AVC_still_present;
 	}
 
 	unsafe public static void SetAvc24HourPictureFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte AVC_24_hour_picture_flag)
 	{
-		*(byte*)((IntPtr)self + (int)22) = AVC_24_hour_picture_flag;
+		*(byte*)((IntPtr)self + 22) = AVC_24_hour_picture_flag;
 	}
 
 	/// <summary>
@@ -522,28 +522,28 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		[MarshalAs(UnmanagedType.U1)] bool flag)
 	{
-		*(bool*)((IntPtr)self + (int)44) = flag;
+		*(bool*)((IntPtr)self + 44) = flag;
 	}
 
 	unsafe public static void SetHrdManagementValidFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte hrd_management_valid_flag)
 	{
-		*(byte*)((IntPtr)self + (int)24) = hrd_management_valid_flag;
+		*(byte*)((IntPtr)self + 24) = hrd_management_valid_flag;
 	}
 
 	unsafe public static void SetPictureAndTimingInfoPreset(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte picture_and_timing_info_preset)
 	{
-		*(byte*)((IntPtr)self + (int)25) = picture_and_timing_info_preset;
+		*(byte*)((IntPtr)self + 25) = picture_and_timing_info_preset;
 	}
 
 	unsafe public static void Set90kHzFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte _90kHz_flag)
 	{
-		*(byte*)((IntPtr)self + (int)26) = _90kHz_flag;
+		*(byte*)((IntPtr)self + 26) = _90kHz_flag;
 	}
 
 	/// <summary>
@@ -554,109 +554,109 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		UInt32 _N)
 	{
-		*(int*)((IntPtr)self + (int)28) = (int)_N;
+		*(int*)((IntPtr)self + 28) = (int)_N;
 	}
 
 	unsafe public static void SetK(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		UInt32 _K)
 	{
-		*(int*)((IntPtr)self + (int)32) = (int)_K;
+		*(int*)((IntPtr)self + 32) = (int)_K;
 	}
 
 	unsafe public static void SetNumUnitsInTick(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		UInt32 num_units_in_tick)
 	{
-		*(int*)((IntPtr)self + (int)36) = (int)num_units_in_tick;
+		*(int*)((IntPtr)self + 36) = (int)num_units_in_tick;
 	}
 
 	unsafe public static void SetFixedFrameRateFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte fixed_frame_rate_flag)
 	{
-		*(byte*)((IntPtr)self + (int)40) = fixed_frame_rate_flag;
+		*(byte*)((IntPtr)self + 40) = fixed_frame_rate_flag;
 	}
 
 	unsafe public static void SetTemporalPocFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte temporal_poc_flag)
 	{
-		*(byte*)((IntPtr)self + (int)41) = temporal_poc_flag;
+		*(byte*)((IntPtr)self + 41) = temporal_poc_flag;
 	}
 
 	unsafe public static void SetPictureToDisplayConversionFlag(
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		byte picture_to_display_conversion_flag)
 	{
-		*(byte*)((IntPtr)self + (int)42) = picture_to_display_conversion_flag;
+		*(byte*)((IntPtr)self + 42) = picture_to_display_conversion_flag;
 	}
 
 	unsafe public static void SetProfile(
 		ts_comp.codinginfo.CVc1VideoStreamCodingInfo* self,
 		byte profile)
 	{
-		*(byte*)((IntPtr)self + (int)8) = profile;
+		*(byte*)((IntPtr)self + 8) = profile;
 	}
 
 	unsafe public static void SetLevel(
 		ts_comp.codinginfo.CVc1VideoStreamCodingInfo* self,
 		byte level)
 	{
-		*(byte*)((IntPtr)self + (int)9) = level;
+		*(byte*)((IntPtr)self + 9) = level;
 	}
 
 	unsafe public static void SetLongEps(
 		ts_comp.codinginfo.CVc1VideoStreamCodingInfo* self,
 		byte long_EPS)
 	{
-		*(byte*)((IntPtr)self + (int)10) = long_EPS;
+		*(byte*)((IntPtr)self + 10) = long_EPS;
 	}
 
 	unsafe public static void SetChannelAssignment(
 		ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo* self,
 		byte channelAssignment)
 	{
-		*(byte*)((IntPtr)self + (int)8) = channelAssignment;
+		*(byte*)((IntPtr)self + 8) = channelAssignment;
 	}
 
 	unsafe public static void SetSamplingFrequency(
 		ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo* self,
 		byte samplingFrequency)
 	{
-		*(byte*)((IntPtr)self + (int)9) = samplingFrequency;
+		*(byte*)((IntPtr)self + 9) = samplingFrequency;
 	}
 
 	unsafe public static void SetBitPerSample(
 		ts_comp.codinginfo.CHdmvLpcmAudioStreamCodingInfo* self,
 		byte bitPerSample)
 	{
-		*(byte*)((IntPtr)self + (int)10) = bitPerSample;
+		*(byte*)((IntPtr)self + 10) = bitPerSample;
 	}
 
 	unsafe public static void SetAc3StreamType(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		Int32 ac3StreamType)
 	{
-		*(int*)((IntPtr)self + (int)8) = (int)ac3StreamType;
+		*(int*)((IntPtr)self + 8) = ac3StreamType;
 		// Writing the code at offset 8 also rewrites the stream-type byte at offset 4, so the two
 		// fields stay consistent. Calling SetStreamType afterwards would break that pairing.
 		switch (ac3StreamType)
 		{
 			case 0:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-127;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-127;
 				return;
 			case 1:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-124;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-124;
 				return;
 			case 2:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-125;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-125;
 				return;
 			// Codes 3 and 4 share one stream-type byte, matching the shared PID range in
 			// IsPidOutOfRange.
 			case 4:
 			case 3:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-95;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-95;
 				return;
 		}
 
@@ -667,70 +667,70 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte sampleRateCode)
 	{
-		*(byte*)((IntPtr)self + (int)12) = sampleRateCode;
+		*(byte*)((IntPtr)self + 12) = sampleRateCode;
 	}
 
 	unsafe public static void SetBsid(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte bsid)
 	{
-		*(byte*)((IntPtr)self + (int)13) = bsid;
+		*(byte*)((IntPtr)self + 13) = bsid;
 	}
 
 	unsafe public static void SetBitRateCode(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte bitRateCode)
 	{
-		*(byte*)((IntPtr)self + (int)14) = bitRateCode;
+		*(byte*)((IntPtr)self + 14) = bitRateCode;
 	}
 
 	unsafe public static void SetDsurmod(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte dsurmod)
 	{
-		*(byte*)((IntPtr)self + (int)15) = dsurmod;
+		*(byte*)((IntPtr)self + 15) = dsurmod;
 	}
 
 	unsafe public static void SetBsmod(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte bsmod)
 	{
-		*(byte*)((IntPtr)self + (int)16) = bsmod;
+		*(byte*)((IntPtr)self + 16) = bsmod;
 	}
 
 	unsafe public static void SetAcmod(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte acmod)
 	{
-		*(byte*)((IntPtr)self + (int)17) = acmod;
+		*(byte*)((IntPtr)self + 17) = acmod;
 	}
 
 	unsafe public static void SetFullSvc(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte fullSvc)
 	{
-		*(byte*)((IntPtr)self + (int)18) = fullSvc;
+		*(byte*)((IntPtr)self + 18) = fullSvc;
 	}
 
 	unsafe public static void SetLangcod(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte langcod)
 	{
-		*(byte*)((IntPtr)self + (int)19) = langcod;
+		*(byte*)((IntPtr)self + 19) = langcod;
 	}
 
 	unsafe public static void SetLangcod2(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		byte langcod2)
 	{
-		*(byte*)((IntPtr)self + (int)20) = langcod2;
+		*(byte*)((IntPtr)self + 20) = langcod2;
 	}
 
 	unsafe public static void SetMlpSamplingRate(
 		ts_comp.codinginfo.CAc3AudioStreamCodingInfo* self,
 		int mlpSamplingRate)
 	{
-		*(int*)((IntPtr)self + (int)24) = (int)mlpSamplingRate;
+		*(int*)((IntPtr)self + 24) = mlpSamplingRate;
 	}
 
 	unsafe public static void SetDtsStreamType(
@@ -738,21 +738,21 @@ internal unsafe partial class Module
 		Int32 dtsStreamType)
 	{
 		// The code at offset 8 is the one IsPidOutOfRange reads; the stream-type byte at offset 4 is set from it.
-		*(int*)((IntPtr)self + (int)8) = (int)dtsStreamType;
+		*(int*)((IntPtr)self + 8) = dtsStreamType;
 		switch (dtsStreamType)
 		{
 			case 0:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-126;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-126;
 				return;
 			case 1:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-123;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-123;
 				return;
 			case 2:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-122;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-122;
 				return;
 			case 4:
 			case 3:
-				*(sbyte*)((IntPtr)self + (int)4) = (sbyte)-94;
+				*(sbyte*)((IntPtr)self + 4) = (sbyte)-94;
 				return;
 		}
 
@@ -763,7 +763,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CDtsAudioStreamCodingInfo* self,
 		byte samplingFrequency)
 	{
-		*(byte*)((IntPtr)self + (int)12) = samplingFrequency;
+		*(byte*)((IntPtr)self + 12) = samplingFrequency;
 	}
 
 	/// <summary>
@@ -1427,13 +1427,13 @@ internal unsafe partial class Module
 		ts_comp.CM2TS.HdmvCopyControlParameter* self)
 	{
 		*(sbyte*)self = (sbyte)1;
-		*(sbyte*)((IntPtr)self + (int)1) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + (int)2) = (sbyte)7;
-		*(sbyte*)((IntPtr)self + (int)3) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + (int)4) = (sbyte)0;
-		*(sbyte*)((IntPtr)self + (int)5) = (sbyte)31;
-		*(sbyte*)((IntPtr)self + (int)6) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + (int)7) = (sbyte)0;
+		*(sbyte*)((IntPtr)self + 1) = (sbyte)1;
+		*(sbyte*)((IntPtr)self + 2) = (sbyte)7;
+		*(sbyte*)((IntPtr)self + 3) = (sbyte)1;
+		*(sbyte*)((IntPtr)self + 4) = (sbyte)0;
+		*(sbyte*)((IntPtr)self + 5) = (sbyte)31;
+		*(sbyte*)((IntPtr)self + 6) = (sbyte)1;
+		*(sbyte*)((IntPtr)self + 7) = (sbyte)0;
 		return self;
 	}
 
@@ -1447,13 +1447,13 @@ internal unsafe partial class Module
 		ts_comp.CM2TS.HdmvCopyControlParameter* rhs)
 	{
 		*(byte*)self = *(byte*)rhs;
-		*(byte*)((IntPtr)self + (int)1) = *(byte*)((IntPtr)rhs + (int)1);
-		*(byte*)((IntPtr)self + (int)2) = *(byte*)((IntPtr)rhs + (int)2);
-		*(byte*)((IntPtr)self + (int)3) = *(byte*)((IntPtr)rhs + (int)3);
-		*(byte*)((IntPtr)self + (int)4) = *(byte*)((IntPtr)rhs + (int)4);
-		*(byte*)((IntPtr)self + (int)5) = *(byte*)((IntPtr)rhs + (int)5);
-		*(byte*)((IntPtr)self + (int)6) = *(byte*)((IntPtr)rhs + (int)6);
-		*(byte*)((IntPtr)self + (int)7) = *(byte*)((IntPtr)rhs + (int)7);
+		*(byte*)((IntPtr)self + 1) = *(byte*)((IntPtr)rhs + 1);
+		*(byte*)((IntPtr)self + 2) = *(byte*)((IntPtr)rhs + 2);
+		*(byte*)((IntPtr)self + 3) = *(byte*)((IntPtr)rhs + 3);
+		*(byte*)((IntPtr)self + 4) = *(byte*)((IntPtr)rhs + 4);
+		*(byte*)((IntPtr)self + 5) = *(byte*)((IntPtr)rhs + 5);
+		*(byte*)((IntPtr)self + 6) = *(byte*)((IntPtr)rhs + 6);
+		*(byte*)((IntPtr)self + 7) = *(byte*)((IntPtr)rhs + 7);
 		return self;
 	}
 
