@@ -127,9 +127,8 @@ internal unsafe partial class Module
 				completed = true;
 				return result;
 			}
-			ts_comp.codinginfo.CAbstractStreamCodingInfo* result2 = null;
 			completed = true;
-			return result2;
+			return null;
 		}
 		finally
 		{
@@ -193,9 +192,8 @@ internal unsafe partial class Module
 				completed = true;
 				return result;
 			}
-			ts_comp.codinginfo.CAbstractStreamCodingInfo* result2 = null;
 			completed = true;
-			return result2;
+			return null;
 		}
 		finally
 		{
@@ -332,14 +330,11 @@ internal unsafe partial class Module
 	unsafe public static void ResetProgressStatus(
 		@TS_Wapper.CProgress* self)
 	{
-		// This holds the address of the lock at offset 20, not a progress object, despite its
-		// declared type.
-		@TS_Wapper.CProgress* criticalSection = (@TS_Wapper.CProgress*)((IntPtr)self + 20);
-		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)criticalSection);
+		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 		*(int*)((IntPtr)self + 8) = 0;
 		*(int*)((IntPtr)self + 12) = 1;
 		*(int*)((IntPtr)self + 16) = 0;
-		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)criticalSection);
+		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 	}
 
 	[SpecialName]
