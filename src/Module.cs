@@ -8,78 +8,78 @@ internal unsafe partial class Module
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void delete(
-		void* p0);
+		void* block);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static extern void DeleteArray(
-		void* p0);
+		void* block);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void* @new(
-		UInt32 p0);
+		UInt32 size);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
 	unsafe public static partial ts_comp.CNotice* ConstructNotice(
-		ts_comp.CNotice* p0);
+		ts_comp.CNotice* self);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void DestroyNotice(
-		ts_comp.CNotice* p0);
+		ts_comp.CNotice* self);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void DeleteCriticalSection(
-		_RTL_CRITICAL_SECTION* p0);
+		_RTL_CRITICAL_SECTION* criticalSection);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void InitializeCriticalSection(
-		_RTL_CRITICAL_SECTION* p0);
+		_RTL_CRITICAL_SECTION* criticalSection);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void LeaveCriticalSection(
-		_RTL_CRITICAL_SECTION* p0);
+		_RTL_CRITICAL_SECTION* criticalSection);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void EnterCriticalSection(
-		_RTL_CRITICAL_SECTION* p0);
+		_RTL_CRITICAL_SECTION* criticalSection);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial void DestroyM2TS(
-		ts_comp.CM2TS* p0);
+		ts_comp.CM2TS* self);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
 	unsafe public static partial ts_comp.CStcSequence* ConstructStcSequence(
-		ts_comp.CStcSequence* p0);
+		ts_comp.CStcSequence* self);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static partial ts_comp.CTsMuxer* InitializeTsMuxer(
-		ts_comp.CTsMuxer* p0,
-		UInt32 p1,
-		Int32 p2);
+		ts_comp.CTsMuxer* self,
+		UInt32 maxM2tsCount,
+		Int32 applicationType);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static extern sbyte* strncpy(
-		sbyte* p0,
-		sbyte* p1,
-		UInt32 p2);
+		sbyte* destination,
+		sbyte* source,
+		UInt32 count);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	unsafe public static extern UInt32 strlen(
-		sbyte* p0);
+		sbyte* text);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -89,10 +89,10 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	[SpecialName]
 	unsafe public static partial ts_comp.CM2TS* ConstructM2TS(
-		ts_comp.CM2TS* p0,
-		sbyte* p1,
-		ts_comp.CNotice* p2,
-		UInt32 p3);
+		ts_comp.CM2TS* self,
+		sbyte* outputPath,
+		ts_comp.CNotice* notice,
+		UInt32 logFlag);
 
 	unsafe public static byte GetStreamType(
 		ts_comp.codinginfo.CAbstractStreamCodingInfo* self)

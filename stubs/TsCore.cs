@@ -108,20 +108,20 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static partial ts_comp.CNotice* ConstructNotice(
-		ts_comp.CNotice* p0)
+		ts_comp.CNotice* self)
 	{
-		return p0;
+		return self;
 	}
 
 	unsafe public static partial void DestroyNotice(
-		ts_comp.CNotice* p0)
+		ts_comp.CNotice* self)
 	{
 	}
 
 	unsafe public static partial ts_comp.CStcSequence* ConstructStcSequence(
-		ts_comp.CStcSequence* p0)
+		ts_comp.CStcSequence* self)
 	{
-		return (ts_comp.CStcSequence*)Keep(p0, new List<Es>());
+		return (ts_comp.CStcSequence*)Keep(self, new List<Es>());
 	}
 
 	/// <summary>
@@ -150,11 +150,11 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static partial ts_comp.CTsMuxer* InitializeTsMuxer(
-		ts_comp.CTsMuxer* p0,
-		UInt32 p1,
-		Int32 p2)
+		ts_comp.CTsMuxer* self,
+		UInt32 maxM2tsCount,
+		Int32 applicationType)
 	{
-		return (ts_comp.CTsMuxer*)Keep(p0, new Muxer { ApplicationType = p2 });
+		return (ts_comp.CTsMuxer*)Keep(self, new Muxer { ApplicationType = applicationType });
 	}
 
 	public static void DestroyTsMuxer(ts_comp.CTsMuxer* self)
@@ -295,18 +295,18 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static partial ts_comp.CM2TS* ConstructM2TS(
-		ts_comp.CM2TS* p0,
-		sbyte* p1,
-		ts_comp.CNotice* p2,
-		UInt32 p3)
+		ts_comp.CM2TS* self,
+		sbyte* outputPath,
+		ts_comp.CNotice* notice,
+		UInt32 logFlag)
 	{
-		return (ts_comp.CM2TS*)Keep(p0, new M2ts { Path = new string(p1), Notice = p2, LogFlag = p3 });
+		return (ts_comp.CM2TS*)Keep(self, new M2ts { Path = new string(outputPath), Notice = notice, LogFlag = logFlag });
 	}
 
 	unsafe public static partial void DestroyM2TS(
-		ts_comp.CM2TS* p0)
+		ts_comp.CM2TS* self)
 	{
-		Release(p0);
+		Release(self);
 	}
 
 	/// <summary>

@@ -9,10 +9,10 @@ using System.Threading;
 internal unsafe partial class Module
 {
 	unsafe public static partial void* @new(
-		UInt32 p0)
+		UInt32 size)
 	{
-		byte* block = (byte*)Marshal.AllocHGlobal((int)p0);
-		for (UInt32 i = 0; i < p0; i++)
+		byte* block = (byte*)Marshal.AllocHGlobal((int)size);
+		for (UInt32 i = 0; i < size; i++)
 		{
 			block[i] = 0;
 		}
@@ -20,33 +20,33 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static partial void delete(
-		void* p0)
+		void* block)
 	{
-		Marshal.FreeHGlobal((IntPtr)p0);
+		Marshal.FreeHGlobal((IntPtr)block);
 	}
 
 	unsafe public static partial void InitializeCriticalSection(
-		_RTL_CRITICAL_SECTION* p0)
+		_RTL_CRITICAL_SECTION* criticalSection)
 	{
-		Keep(p0, new object());
+		Keep(criticalSection, new object());
 	}
 
 	unsafe public static partial void EnterCriticalSection(
-		_RTL_CRITICAL_SECTION* p0)
+		_RTL_CRITICAL_SECTION* criticalSection)
 	{
-		Monitor.Enter(State<object>(p0));
+		Monitor.Enter(State<object>(criticalSection));
 	}
 
 	unsafe public static partial void LeaveCriticalSection(
-		_RTL_CRITICAL_SECTION* p0)
+		_RTL_CRITICAL_SECTION* criticalSection)
 	{
-		Monitor.Exit(State<object>(p0));
+		Monitor.Exit(State<object>(criticalSection));
 	}
 
 	unsafe public static partial void DeleteCriticalSection(
-		_RTL_CRITICAL_SECTION* p0)
+		_RTL_CRITICAL_SECTION* criticalSection)
 	{
-		Release(p0);
+		Release(criticalSection);
 	}
 
 	/// <summary>
