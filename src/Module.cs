@@ -108,7 +108,7 @@ internal unsafe partial class Module
 		// Returns true when the PID is rejected. The only value accepted is 4113 (0x1011) or a
 		// value in 6912..6943 (0x1B00..0x1B1F). For example, 4113 and 6920 pass, while 4112, 4114
 		// and 6944 are rejected.
-		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
+		return pid < 0x1011 || pid > 0x1011 && (pid < 0x1B00 || pid > 0x1B1F);
 	}
 
 	unsafe public static ts_comp.codinginfo.CAbstractStreamCodingInfo* CloneCodingInfo(
@@ -156,7 +156,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CMpeg4VideoStreamCodingInfo* self,
 		UInt16 pid)
 	{
-		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
+		return pid < 0x1011 || pid > 0x1011 && (pid < 0x1B00 || pid > 0x1B1F);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -164,7 +164,7 @@ internal unsafe partial class Module
 		ts_comp.codinginfo.CVc1VideoStreamCodingInfo* self,
 		UInt16 pid)
 	{
-		return pid < 4113 || pid > 4113 && (pid < 6912 || pid > 6943);
+		return pid < 0x1011 || pid > 0x1011 && (pid < 0x1B00 || pid > 0x1B1F);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -174,7 +174,7 @@ internal unsafe partial class Module
 	{
 		// This accepts only 4352..4383 (0x1100..0x111F), the same block that AC-3 and DTS codes
 		// 0..2 use.
-		return pid < 4352 || pid > 4383;
+		return pid < 0x1100 || pid > 0x111F;
 	}
 
 	unsafe public static ts_comp.codinginfo.CAbstractStreamCodingInfo* CloneCodingInfo(
@@ -226,10 +226,10 @@ internal unsafe partial class Module
 			case 0:
 			case 1:
 			case 2:
-				return pid < 4352 || pid > 4383;
+				return pid < 0x1100 || pid > 0x111F;
 			case 3:
 			case 4:
-				return pid < 6656 || pid > 6687;
+				return pid < 0x1A00 || pid > 0x1A1F;
 			// Any other code reports the PID as in range. An unset or unknown stream-type code
 			// therefore never rejects a PID here.
 			default:
@@ -249,10 +249,10 @@ internal unsafe partial class Module
 			case 0:
 			case 1:
 			case 2:
-				return pid < 4352 || pid > 4383;
+				return pid < 0x1100 || pid > 0x111F;
 			case 3:
 			case 4:
-				return pid < 6656 || pid > 6687;
+				return pid < 0x1A00 || pid > 0x1A1F;
 			default:
 				return false;
 		}
@@ -264,7 +264,7 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// This accepts only 4608..4639 (0x1200..0x121F).
-		return pid < 4608 || pid > 4639;
+		return pid < 0x1200 || pid > 0x121F;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -273,7 +273,7 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// This accepts only 5120..5151 (0x1400..0x141F).
-		return pid < 5120 || pid > 5151;
+		return pid < 0x1400 || pid > 0x141F;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -282,12 +282,12 @@ internal unsafe partial class Module
 		UInt16 pid)
 	{
 		// Both bounds are 6144 (0x1800), so exactly one PID value is accepted.
-		return pid < 6144 || pid > 6144;
+		return pid < 0x1800 || pid > 0x1800;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	unsafe public static bool InitializeProgress(
-		@TS_Wapper.CProgress* self)
+		TS_Wapper.CProgress* self)
 	{
 		// The lock lives at offset 20, after the three progress fields at offsets 8, 12 and 16.
 		// This must run before any Set, Get or Reset call, and it must run only once per object.
@@ -297,7 +297,7 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static void SetProgressStatus(
-		@TS_Wapper.CProgress* self,
+		TS_Wapper.CProgress* self,
 		UInt32 uiDividend,
 		UInt32 uiDivisor,
 		Int32 eMuxStatus)
@@ -312,7 +312,7 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static void GetProgressStatus(
-		@TS_Wapper.CProgress* self,
+		TS_Wapper.CProgress* self,
 		UInt32* puiDividend,
 		UInt32* puiDivisor,
 		Int32* eMuxStatus)
@@ -328,7 +328,7 @@ internal unsafe partial class Module
 	}
 
 	unsafe public static void ResetProgressStatus(
-		@TS_Wapper.CProgress* self)
+		TS_Wapper.CProgress* self)
 	{
 		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)((IntPtr)self + 20));
 		*(int*)((IntPtr)self + 8) = 0;
@@ -639,19 +639,19 @@ internal unsafe partial class Module
 		switch (ac3StreamType)
 		{
 			case 0:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-127;
+				*(byte*)((IntPtr)self + 4) = (byte)MuxBase.StreamCodingType.AUI_SCT_AC3_AUDIO;
 				return;
 			case 1:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-124;
+				*(byte*)((IntPtr)self + 4) = 0x84;
 				return;
 			case 2:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-125;
+				*(byte*)((IntPtr)self + 4) = 0x83;
 				return;
 			// Codes 3 and 4 share one stream-type byte, matching the shared PID range in
 			// IsPidOutOfRange.
 			case 4:
 			case 3:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-95;
+				*(byte*)((IntPtr)self + 4) = 0xA1;
 				return;
 		}
 
@@ -737,17 +737,17 @@ internal unsafe partial class Module
 		switch (dtsStreamType)
 		{
 			case 0:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-126;
+				*(byte*)((IntPtr)self + 4) = (byte)MuxBase.StreamCodingType.AUI_SCT_DTS_AUDIO;
 				return;
 			case 1:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-123;
+				*(byte*)((IntPtr)self + 4) = 0x85;
 				return;
 			case 2:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-122;
+				*(byte*)((IntPtr)self + 4) = 0x86;
 				return;
 			case 4:
 			case 3:
-				*(sbyte*)((IntPtr)self + 4) = (sbyte)-94;
+				*(byte*)((IntPtr)self + 4) = 0xA2;
 				return;
 		}
 
@@ -1421,14 +1421,14 @@ internal unsafe partial class Module
 	unsafe public static ts_comp.CM2TS.HdmvCopyControlParameter* ConstructCopyControlParameter(
 		ts_comp.CM2TS.HdmvCopyControlParameter* self)
 	{
-		*(sbyte*)self = (sbyte)1;
-		*(sbyte*)((IntPtr)self + 1) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + 2) = (sbyte)7;
-		*(sbyte*)((IntPtr)self + 3) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + 4) = (sbyte)0;
-		*(sbyte*)((IntPtr)self + 5) = (sbyte)31;
-		*(sbyte*)((IntPtr)self + 6) = (sbyte)1;
-		*(sbyte*)((IntPtr)self + 7) = (sbyte)0;
+		*(sbyte*)self = 1;
+		*(sbyte*)((IntPtr)self + 1) = 1;
+		*(sbyte*)((IntPtr)self + 2) = 7;
+		*(sbyte*)((IntPtr)self + 3) = 1;
+		*(sbyte*)((IntPtr)self + 4) = 0;
+		*(sbyte*)((IntPtr)self + 5) = 31;
+		*(sbyte*)((IntPtr)self + 6) = 1;
+		*(sbyte*)((IntPtr)self + 7) = 0;
 		return self;
 	}
 
