@@ -357,7 +357,7 @@ internal unsafe partial class Module
 
 	/// <summary>
 	/// The stream-type byte at offset 4 is shared by all coding-info types. For AC-3 and DTS
-	/// objects it is normally set by SetAc3StreamType.
+	/// objects it is normally set by SetAc3StreamType or SetDtsStreamType.
 	/// </summary>
 	unsafe public static void SetStreamType(
 		ts_comp.codinginfo.CAbstractStreamCodingInfo* self,
